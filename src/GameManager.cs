@@ -60,13 +60,10 @@ public class GameManager : MonoBehaviour
     {
         if(generateDirt)
         {
-            if(Input.GetKey(KeyCode.Mouse0))
+            RaycastHit hit;
+            // Only layer 9 is hit, and a press whose ray hits nothing washes nothing.
+            if(Input.GetKey(KeyCode.Mouse0) && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f, 1 << 9))
             {
-                RaycastHit hit;
-                // Only layer 9 is hit; with no hit, hit.point stays at its default and washing
-                // still runs at that point.
-                Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f, 1 << 9);
-
                 //Get rid of any mesh managers which shouldn't be at the radius
                 List<MeshManager> currMeshManagers = new List<MeshManager>();
                 foreach (MeshManager manager in meshManagers)
