@@ -48,14 +48,14 @@ public class MosaicController : MonoBehaviour
             Destroy(transform.GetChild(i).gameObject);
         }
 
-        // Random.Range on ints excludes the maximum, so maxRootNumbTiles itself is never picked.
-        currRootNumbTiles = Random.Range(minRootNumbTiles, maxRootNumbTiles);
+        // Random.Range on ints excludes the maximum, so one is added to reach maxRootNumbTiles.
+        currRootNumbTiles = Random.Range(minRootNumbTiles, maxRootNumbTiles + 1);
 
         Vector3 center = new Vector3(topRightCorner.x / 2, 0, topRightCorner.z / 2);
         Vector3 squareSize = new Vector3(topRightCorner.x / currRootNumbTiles, 0, topRightCorner.z / currRootNumbTiles);
-        // The int Range excludes its upper bound, so the last palette is never picked; the same
-        // holds for the last colour below.
-        Color[] palette = palettes[Random.Range(0, palettes.Length - 1)].colors;
+        // The int Range excludes its upper bound, so the length itself lets the last palette be
+        // picked; the same holds for the last colour below.
+        Color[] palette = palettes[Random.Range(0, palettes.Length)].colors;
 
         //Create the squares
         Vector3 squareColliderSize = new Vector3(squareSize.x, squareSize.z, 1);
@@ -66,7 +66,7 @@ public class MosaicController : MonoBehaviour
         {
             for (int j = 0; j < currRootNumbTiles; j++)
             {
-                CreateNewTile(squareCenter, new Vector3(squareSize.x / 2 - center.x + i * squareSize.x, 0, squareSize.z / 2 - center.z + j * squareSize.z), squareColliderSize, palette[Random.Range(0, palette.Length - 1)]);
+                CreateNewTile(squareCenter, new Vector3(squareSize.x / 2 - center.x + i * squareSize.x, 0, squareSize.z / 2 - center.z + j * squareSize.z), squareColliderSize, palette[Random.Range(0, palette.Length)]);
             }
         }
 
