@@ -249,8 +249,8 @@ public class MeshController : MonoBehaviour
         {
             foreach (int index in triangle.indices)
             {
-                if(min.x < vertexList[index].x && min.y < vertexList[index].x 
-                    && max.y < vertexList[index].x && max.y > vertexList[index].y)
+                if(!triangle.suppressed && min.x < vertexList[index].x && max.x > vertexList[index].x
+                    && min.z < vertexList[index].z && max.z > vertexList[index].z)
                 numb += 1;
             }
         }

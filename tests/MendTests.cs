@@ -38,4 +38,21 @@ public class MendTests
         Assert.Contains(lastPalette.Last(), colours);
         Assert.Contains(4 * mosaic.maxRootNumbTiles * mosaic.maxRootNumbTiles, counts);
     }
+
+    [Fact]
+    public void CheckRemainingPointsCountsTheVerticesLeftInTheBox()
+    {
+        MosaicHost.Build();
+        MosaicHost.Step("wait 1");
+        // Region 0 spans x and z from -2 to -2/3.
+        MeshController layer = GameObject.Find("Mesh Manager 0").transform.GetComponentInChildren<MeshController>();
+        Vector3 min = new Vector3(-2.1f, -1, -2.1f);
+        Vector3 max = new Vector3(-0.6f, 1, -0.6f);
+        int whole = layer.CheckRemainingPoints(min, max);
+        Assert.Equal(layer.triangles.Length, whole);
+        Assert.Equal(0, layer.CheckRemainingPoints(new Vector3(0, -1, 0), new Vector3(2, 1, 2)));
+        MosaicHost.Step("mouse 80 80");
+        Assert.Equal(layer.triangles.Length, layer.CheckRemainingPoints(min, max));
+        Assert.True(layer.triangles.Length < whole);
+    }
 }
