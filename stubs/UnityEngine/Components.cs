@@ -62,15 +62,17 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            BoxCollider nearest = Object.FindObjectsOfType<BoxCollider>()
-                .Where(box => (layerMask & (1 << box.gameObject.layer)) != 0 && box.Distance(ray) <= maxDistance)
-                .OrderBy(box => box.Distance(ray)).FirstOrDefault();
-            if (nearest == null)
+            float nearest = float.PositiveInfinity;
+            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
             {
-                return false;
+                float distance = box.Distance(ray);
+                if ((layerMask & (1 << box.gameObject.layer)) != 0 && distance <= maxDistance && distance < nearest)
+                {
+                    nearest = distance;
+                    hitInfo.point = ray.origin + ray.direction * distance;
+                }
             }
-            hitInfo.point = ray.origin + ray.direction * nearest.Distance(ray);
-            return true;
+            return nearest <= maxDistance;
         }
     }
 
