@@ -34,16 +34,18 @@ public class JobTests
         {
             for (int x = 40; x <= 360; x += 20)
             {
+                int[] now = MosaicHost.TrianglesPerLayer();
                 int before;
                 do
                 {
-                    before = MosaicHost.TrianglesPerLayer().Sum();
+                    before = now.Sum();
                     MosaicHost.Step("mouse " + x + " " + y);
-                    if (MosaicHost.TrianglesPerLayer().Last() == 0)
+                    now = MosaicHost.TrianglesPerLayer();
+                    if (now.Last() == 0)
                     {
                         return;
                     }
-                } while (MosaicHost.TrianglesPerLayer().Sum() < before);
+                } while (now.Sum() < before);
             }
         }
     }
