@@ -30,6 +30,7 @@ public class GameManager : MonoBehaviour
         if (gm != null)
         {
             Destroy(gameObject);
+            return;
         }
 
         gm = this;

@@ -18,6 +18,19 @@ public class MendTests
     }
 
     [Fact]
+    public void ASecondGameManagerLeavesTheFirstAndItsDirt()
+    {
+        MosaicHost.Build();
+        MosaicHost.Step("wait 1");
+        GameManager first = GameManager.gm;
+        int layers = Object.FindObjectsOfType<MeshController>().Length;
+        new GameObject("Game Manager").AddComponent<GameManager>().generateDirt = true;
+        MosaicHost.Step("wait 1");
+        Assert.Same(first, GameManager.gm);
+        Assert.Equal(layers, Object.FindObjectsOfType<MeshController>().Length);
+    }
+
+    [Fact]
     public void EveryPaletteColourAndTileCountCanTurnUp()
     {
         Random.InitState(7);

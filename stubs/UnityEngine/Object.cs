@@ -193,10 +193,18 @@ namespace UnityEngine
             Engine.Resume(routine);
         }
 
-        // The engine calls a script's Awake, Start and Update by name, as Unity does.
+        // The engine calls a script's Awake, Start and Update by name, as Unity does, and like
+        // Unity logs what one of them throws and goes on.
         internal void Call(string method)
         {
-            GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
+            try
+            {
+                GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(e.InnerException);
+            }
         }
     }
 }
