@@ -33,7 +33,7 @@ public class Parabola : Line
         }
         vertex = point1;
         // scale.x sets the width, and scale.z turns a z offset into a unit fraction.
-        this.scale = new Vector3(point1.x - point2.x, 0, 1 / (point2.z - point1.z));
+        this.scale = new Vector3(point2.x - point1.x, 0, 1 / (point2.z - point1.z));
     }
 
     protected override float CheckLineAtValue(Vector3 point)

@@ -129,7 +129,8 @@ public class JobTests
             // Away from the first nozzle, so that each key must switch.
             MosaicHost.Step("key 2");
             MosaicHost.Step("key " + key);
-            MosaicHost.Step("mouse 200 200");
+            // At pixel (130, 170) the three outlines cut different triangles.
+            MosaicHost.Step("mouse 130 170");
             cuts.Add(Object.FindObjectsOfType<MeshController>().SelectMany(layer => layer.triangles).ToArray());
         }
         Assert.NotEqual(cuts[0], cuts[1]);

@@ -20,11 +20,16 @@ public class OutlineTests
             Assert.False(Inside(hole, new Vector3(-0.5f, 0, 1)));
             Assert.False(Inside(hole, new Vector3(2.5f, 0, 1)));
         }
-        // Near a corner of the square: inside the square and the parabola, outside the circle.
+        // Near a corner of the square: inside the square only.
         Vector3 corner = new Vector3(1.45f, 0, 1.45f);
         Assert.True(Inside(MeshCreater.GetSquareHole(center, 1), corner));
         Assert.False(Inside(MeshCreater.GetCircleHole(center, 1), corner));
-        Assert.True(Inside(MeshCreater.GetParabolaHole(center, 1), corner));
+        Assert.False(Inside(MeshCreater.GetParabolaHole(center, 1), corner));
+        // The parabola's sides run from west and east to meet at north and south, inside the circle.
+        Vector3 nearNorth = new Vector3(1.25f, 0, 1.4f);
+        Assert.True(Inside(MeshCreater.GetCircleHole(center, 1), nearNorth));
+        Assert.False(Inside(MeshCreater.GetParabolaHole(center, 1), nearNorth));
+        Assert.Equal(0, new Parabola(new Vector3(-0.5f, 0, 0), new Vector3(0, 0, -0.5f)).CheckPoint(new Vector3(0, 0, -0.5f)));
     }
 
     [Fact]
