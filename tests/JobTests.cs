@@ -20,7 +20,7 @@ public class JobTests
         return Object.FindObjectsOfType<SpriteRenderer>();
     }
 
-    static void NewLevel()
+    internal static void NewLevel()
     {
         MosaicHost.Build();
         MosaicHost.Step("wait 1");

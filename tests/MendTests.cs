@@ -9,8 +9,7 @@ public class MendTests
     [Fact]
     public void APressThatHitsNothingWashesNothing()
     {
-        MosaicHost.Build();
-        MosaicHost.Step("wait 1");
+        JobTests.NewLevel();
         int[] whole = MosaicHost.TrianglesPerLayer();
         // Pixel (-100, -100) is x -3.75, z -3.75: off the play area.
         MosaicHost.Step("mouse -100 -100");
@@ -20,8 +19,7 @@ public class MendTests
     [Fact]
     public void ASecondGameManagerLeavesTheFirstAndItsDirt()
     {
-        MosaicHost.Build();
-        MosaicHost.Step("wait 1");
+        JobTests.NewLevel();
         GameManager first = GameManager.gm;
         int layers = Object.FindObjectsOfType<MeshController>().Length;
         new GameObject("Game Manager").AddComponent<GameManager>().generateDirt = true;
@@ -34,8 +32,7 @@ public class MendTests
     public void EveryPaletteColourAndTileCountCanTurnUp()
     {
         Random.InitState(7);
-        MosaicHost.Build();
-        MosaicHost.Step("wait 1");
+        JobTests.NewLevel();
         MosaicController mosaic = MosaicController.mc;
         HashSet<Color> colours = new HashSet<Color>();
         HashSet<int> counts = new HashSet<int>();
@@ -55,8 +52,7 @@ public class MendTests
     [Fact]
     public void CheckRemainingPointsCountsTheVerticesLeftInTheBox()
     {
-        MosaicHost.Build();
-        MosaicHost.Step("wait 1");
+        JobTests.NewLevel();
         // Region 0 spans x and z from -2 to -2/3.
         MeshController layer = GameObject.Find("Mesh Manager 0").transform.GetComponentInChildren<MeshController>();
         Vector3 min = new Vector3(-2.1f, -1, -2.1f);
