@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
                 List<MeshManager> currMeshManagers = new List<MeshManager>();
                 foreach (MeshManager manager in meshManagers)
                 {
-                    if (!manager.HitsNozzle(hit.point, maxWashRadius))
+                    if (!manager.MissesNozzle(hit.point, maxWashRadius))
                     {
                         currMeshManagers.Add(manager);
                     }

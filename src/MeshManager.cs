@@ -72,7 +72,7 @@ public class MeshManager : MonoBehaviour
         GenerateDirt(dirtLayers, minPoint, maxPoint);
     }
 
-    public bool HitsNozzle(Vector3 center, float radius)
+    public bool MissesNozzle(Vector3 center, float radius)
     {
         // True when the square of half-width radius around center lies wholly outside this region.
         return (center.x - radius > maxPoint.x || center.z - radius > maxPoint.z || center.x + radius < minPoint.x || center.z + radius < minPoint.z);
