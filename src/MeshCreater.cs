@@ -112,9 +112,9 @@ public class MeshCreater : MonoBehaviour
     /// Each true flag adds two triangles (6 indices) from one quarter of the cut hex; all four
     /// flags give the full hex.
     /// </summary>
-    public static int[] GetCutTriangleHexVertices(bool tr, bool br, bool bl, bool tl)
+    public static int[] GetCutTriangleHexVertices(bool tr, bool tl, bool bl, bool br)
     {
-        int[] indices = new int[(tr ? 6 : 0) + (br ? 6 : 0) + (bl ? 6 : 0) + (tl ? 6 : 0)];
+        int[] indices = new int[(tr ? 6 : 0) + (tl ? 6 : 0) + (bl ? 6 : 0) + (br ? 6 : 0)];
         int i = 0;
         //In order ccw, starting from east
         if (tr)
@@ -128,7 +128,7 @@ public class MeshCreater : MonoBehaviour
                 indices[i++] = n;
             }
         }
-        if (br)
+        if (tl)
         {
             foreach (int n in new int[]
             {
@@ -150,7 +150,7 @@ public class MeshCreater : MonoBehaviour
                 indices[i++] = n;
             }
         }
-        if (tl)
+        if (br)
         {
             foreach (int n in new int[]
             {
