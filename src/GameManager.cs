@@ -115,7 +115,7 @@ public class GameManager : MonoBehaviour
         meshHolder = GameObject.Find("Mesh Managers").transform;
 
         // One MeshManager per grid cell, so sizeRoot 3 gives 9 regions.
-        meshManagers = new MeshManager[(int)(sizeRoot * sizeRoot)];
+        meshManagers = new MeshManager[sizeRoot * sizeRoot];
         // With the mosaic corners at -2 and 2 and sizeRoot 3, each region spans 4 / 3 units on x
         // and z.
         float xDiff = (MosaicController.topRightCorner.x - MosaicController.botLeftCorner.x) / (sizeRoot);
@@ -127,14 +127,11 @@ public class GameManager : MonoBehaviour
             {
                 MeshManager meshManager = Instantiate(meshManagerPrefab, meshHolder).GetComponent<MeshManager>();
                 meshManager.gameObject.name = "Mesh Manager " + (sizeRoot * i + j);
-                
-                int totalPointRootX = pointsPerRegion;
-                int totalPointRootZ = pointsPerRegion;
 
                 Vector3 botLeftCorner = MosaicController.botLeftCorner + new Vector3(xDiff * i, 0, zDiff * j); ;
                 Vector3 topRightCorner = botLeftCorner + diff;
 
-                meshManager.SetBounds(botLeftCorner, topRightCorner, totalPointRootX, totalPointRootZ, dirtLayers);
+                meshManager.SetBounds(botLeftCorner, topRightCorner, pointsPerRegion, pointsPerRegion, dirtLayers);
                 // Index sizeRoot * i + j matches the name given above, with i along x and j along
                 // z.
                 meshManagers[sizeRoot * i + j] = meshManager;
