@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 // The engine and the game's singletons are static: one scene at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class PlayTests
 {
     static MeshController[] Layers(int region)
     {

@@ -4,12 +4,12 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MendTests
+public class EdgeCaseTests
 {
     [Fact]
     public void APressThatHitsNothingWashesNothing()
     {
-        JobTests.NewLevel();
+        PlayTests.NewLevel();
         int[] whole = MosaicHost.TrianglesPerLayer();
         // Pixel (-100, -100) is x -3.75, z -3.75: off the play area.
         MosaicHost.Step("mouse -100 -100");
@@ -19,7 +19,7 @@ public class MendTests
     [Fact]
     public void ASecondGameManagerLeavesTheFirstAndItsDirt()
     {
-        JobTests.NewLevel();
+        PlayTests.NewLevel();
         GameManager first = GameManager.gm;
         int layers = Object.FindObjectsOfType<MeshController>().Length;
         new GameObject("Game Manager").AddComponent<GameManager>().generateDirt = true;
@@ -32,7 +32,7 @@ public class MendTests
     public void EveryPaletteColourAndTileCountCanTurnUp()
     {
         Random.InitState(7);
-        JobTests.NewLevel();
+        PlayTests.NewLevel();
         MosaicController mosaic = MosaicController.mc;
         HashSet<Color> colours = new HashSet<Color>();
         HashSet<int> counts = new HashSet<int>();
@@ -52,7 +52,7 @@ public class MendTests
     [Fact]
     public void CheckRemainingPointsCountsTheVerticesLeftInTheBox()
     {
-        JobTests.NewLevel();
+        PlayTests.NewLevel();
         // Region 0 spans x and z from -2 to -2/3.
         MeshController layer = GameObject.Find("Mesh Manager 0").transform.GetComponentInChildren<MeshController>();
         Vector3 min = new Vector3(-2.1f, -1, -2.1f);
